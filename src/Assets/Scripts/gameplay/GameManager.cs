@@ -21,6 +21,7 @@ public class GameManager : MonoBehaviour
     void InitGame()
     {
         players = new List<GameObject>();
+        interactions = new List<Interaction>();
         timeline = GameObject.Find("TimelineManager");
         int i = 0;
         foreach (GameObject prefab in playersPrefab)
