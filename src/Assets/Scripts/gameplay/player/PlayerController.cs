@@ -177,7 +177,7 @@ public class PlayerController : MonoBehaviour
             animator.SetFloat("dodge_medium", Input.GetAxis("attack_medium_" + playerId));
             isDodging = true;
         }
-        if (Input.GetAxis("dodgeMode_" + playerId) < -0.1f && Input.GetAxis("attack_medium_" + playerId) == 0 || Input.GetAxis("dodge_medium_" + playerId) == 0)
+        if (Input.GetAxis("dodgeMode_" + playerId) < -0.1f && Input.GetAxis("attack_medium_" + playerId) == 0 && Input.GetAxis("dodge_medium_" + playerId) == 0)
         {
             colliderPhysicMedium.SetActive(false);
         }
@@ -193,7 +193,7 @@ public class PlayerController : MonoBehaviour
             animator.SetFloat("dodge_high", Input.GetAxis("attack_high_" + playerId));
             isDodging = true;
         }
-        if (Input.GetAxis("dodgeMode_" + playerId) < -0.1f && Input.GetAxis("attack_high_" + playerId) == 0 || Input.GetAxis("dodge_high_" + playerId) == 0)
+        if (Input.GetAxis("dodgeMode_" + playerId) < -0.1f && Input.GetAxis("attack_high_" + playerId) == 0 && Input.GetAxis("dodge_high_" + playerId) == 0)
         {
             colliderPhysicHigh.SetActive(false);
         }
