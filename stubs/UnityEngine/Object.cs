@@ -111,9 +111,9 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>()
         {
-            for (Transform t = transform; t != null; t = t.parent)
-                if (t.GetComponent<T>() != null) return t.GetComponent<T>();
-            return default(T);
+            Transform t = transform;
+            while (t.parent != null && t.GetComponent<T>() == null) t = t.parent;
+            return t.GetComponent<T>();
         }
 
         public bool CompareTag(string tag) { return gameObject.tag == tag; }
