@@ -124,6 +124,14 @@ public class ArenaTests
         Loop.Step();
         Assert.Null(GameObject.Find("Player1(Clone)/Medium"));
         Assert.NotNull(GameObject.Find("Player1(Clone)/Idle"));
+        Input.axes["dodge_low_1"] = 1;
+        Loop.Step();
+        Assert.NotNull(GameObject.Find("Player1(Clone)/Low"));
+        Assert.Null(GameObject.Find("Player1(Clone)/Idle"));
+        Input.axes["dodge_low_1"] = 0;
+        Loop.Step();
+        Assert.Null(GameObject.Find("Player1(Clone)/Low"));
+        Assert.NotNull(GameObject.Find("Player1(Clone)/Idle"));
     }
 
     [Fact]

@@ -161,7 +161,7 @@ public class PlayerController : MonoBehaviour
             animator.SetFloat("dodge_low", Input.GetAxis("attack_low_" + playerId));
             isDodging = true;
         }
-        if (Input.GetAxis("dodgeMode_" + playerId) < -0.1f && Input.GetAxis("attack_low_" + playerId) == 0)
+        if (Input.GetAxis("dodgeMode_" + playerId) < -0.1f && Input.GetAxis("attack_low_" + playerId) == 0 && Input.GetAxis("dodge_low_" + playerId) == 0)
         {
             colliderPhysicLow.SetActive(false);
 
@@ -197,7 +197,8 @@ public class PlayerController : MonoBehaviour
         {
             colliderPhysicHigh.SetActive(false);
         }
-        if (Input.GetAxis("attack_high_" + playerId) == 0 && Input.GetAxis("attack_medium_" + playerId) == 0 && Input.GetAxis("attack_low_" + playerId) == 0)
+        if (Input.GetAxis("attack_high_" + playerId) == 0 && Input.GetAxis("attack_medium_" + playerId) == 0 && Input.GetAxis("attack_low_" + playerId) == 0
+            && Input.GetAxis("dodge_high_" + playerId) == 0 && Input.GetAxis("dodge_medium_" + playerId) == 0 && Input.GetAxis("dodge_low_" + playerId) == 0)
         {
             colliderPhysicIdle.SetActive(true);
             isDodging = false;
