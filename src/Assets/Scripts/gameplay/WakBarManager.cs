@@ -10,8 +10,8 @@ public class WakBarManager : MonoBehaviour {
         size = transform.localScale; 
     }
 	
-	// Update is called once per frame
-	void Update () {
+	// FixedUpdate is called at a fixed time step, whatever the frame rate
+	void FixedUpdate () {
         if (transform.localScale.x > 0)
         {
             transform.localScale = new Vector3(transform.localScale.x - (rediusRatio * (size.x / 100)), size.y, size.z);
