@@ -30,8 +30,7 @@ public class WakBarManager : MonoBehaviour {
 
     public void feed(int  value)
     {
-        float speed = value ;
-       speed =  rediusRatio * speed *2;
+        float speed = rediusRatio * value * 2;
         Debug.Log("feed factor : " + speed);
         transform.localScale = new Vector3(Mathf.Clamp01 (transform.localScale.x + speed), transform.localScale.y, transform.localScale.z);
     }
