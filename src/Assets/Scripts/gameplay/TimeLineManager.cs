@@ -116,7 +116,7 @@ public class TimeLineManager : MonoBehaviour
     IEnumerator interactionFrame(InteractionHit hit)
     {
 
-        GameObject.FindGameObjectWithTag("MainCamera").gameObject.GetComponent<Camera>().backgroundColor = Color.red;
+        GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>().backgroundColor = Color.red;
 
         Interaction interaction = new Interaction();
         interaction.value = hit.value;
@@ -127,7 +127,7 @@ public class TimeLineManager : MonoBehaviour
 
         yield return new WaitForSeconds(hit.duration);
 
-        GameObject.FindGameObjectWithTag("MainCamera").gameObject.GetComponent<Camera>().backgroundColor = Color.white;
+        GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>().backgroundColor = Color.white;
 
         interaction.closeInteraction(hit.value);
 
