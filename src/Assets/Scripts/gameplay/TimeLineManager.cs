@@ -7,7 +7,7 @@ public class TimeLineManager : MonoBehaviour
     AudioSource audioSrc;
     float totalTime;
     float currentTime;
-    int i;
+    int nextHitIndex;
     public List<InteractionHit> hitTimes;
     public GameObject hitTimePrefab;
     public GameObject cursorPrefab;
@@ -87,7 +87,7 @@ public class TimeLineManager : MonoBehaviour
 
         audioSrc = GetComponent<AudioSource>();
         audioSrc.Play();
-        i = 0;
+        nextHitIndex = 0;
         timelineSize = timeline.transform.FindChild("timeline_sprite").GetComponent<SpriteRenderer>().bounds.size;
         cursor = (GameObject)Instantiate(cursorPrefab, new Vector3(0, timeline.transform.localPosition.y, 0), Quaternion.identity);
         cursor.transform.parent = transform;
@@ -103,10 +103,10 @@ public class TimeLineManager : MonoBehaviour
         currentTime = audioSrc.time;
 
         moveTimeline(currentTime);
-        if (i <= hitTimes.Count - 1 && (hitTimes[i].timeLocation <= currentTime))
+        if (nextHitIndex <= hitTimes.Count - 1 && (hitTimes[nextHitIndex].timeLocation <= currentTime))
         {
-            StartCoroutine(interactionFrame(hitTimes[i]));
-            i++;
+            StartCoroutine(interactionFrame(hitTimes[nextHitIndex]));
+            nextHitIndex++;
         }
         isFinish();
     }
