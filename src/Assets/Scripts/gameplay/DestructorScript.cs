@@ -23,9 +23,9 @@ public class DestructorScript : MonoBehaviour {
 		if (decors.Count > 0) {
 			System.Random rand = new System.Random ();
 			int i=rand.Next (0, decors.Count);
-			GameObject gameobject = decors [i];
+			GameObject decor = decors [i];
 			decors.RemoveAt (i);
-			gameobject.GetComponent<Rigidbody2D> ().isKinematic = false;
+			decor.GetComponent<Rigidbody2D> ().isKinematic = false;
 		} else {
 			GameObject.Find ("GameManager").GetComponent<GameManager> ().OnArenaDestroy ();
 		}
