@@ -135,11 +135,11 @@ public class TimeLineManager : MonoBehaviour
 
     void instantiateInteractionHit(List<InteractionHit> hitTimes)
     {
-        foreach (InteractionHit time in hitTimes)
+        foreach (InteractionHit hit in hitTimes)
         {
             GameObject hitTimeInstantiated = (GameObject)Instantiate(hitTimePrefab, new Vector3(0, 0, 0), Quaternion.identity);
             hitTimeInstantiated.transform.parent = timeline.transform;
-            hitTimeInstantiated.transform.localPosition = new Vector3((time.timeLocation * (timelineSize.x / audioSrc.clip.length)) - timelineSize.x / 2, 0, 0);
+            hitTimeInstantiated.transform.localPosition = new Vector3((hit.timeLocation * (timelineSize.x / audioSrc.clip.length)) - timelineSize.x / 2, 0, 0);
         }
 
     }
